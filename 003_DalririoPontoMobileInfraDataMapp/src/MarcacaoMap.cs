@@ -14,7 +14,7 @@ namespace Dalririo.Ponto.Mobile.Infra.Data.Mappings
             // These names follow EF Core's shadow foreign key naming (navigation name plus
             // principal key path), so the shadow properties line up with the Funcionario key
             // instead of creating duplicate columns.
-            var codigoEmpresa = nameof(Funcionario) + nameof(Funcionario.Empresa) + nameof(Funcionario.Id);
+            var codigoEmpresa = nameof(Funcionario) + nameof(Funcionario.Empresa) + nameof(Domain.Entities.Empresa.Id);
             var codigoEstabelecimento = nameof(Funcionario) + nameof(Funcionario.EstabelecimentoId);
             var matricula = nameof(Funcionario) + nameof(Funcionario.Matricula);
 

@@ -13,7 +13,7 @@ namespace Dalririo.Ponto.Mobile.Infra.Data.Mappings
 
             // Same shadow key names as MarcacaoMap, so both entities point at the same Funcionario
             // key.
-            var codigoEmpresa = nameof(Funcionario) + nameof(Funcionario.Empresa) + nameof(Funcionario.Id);
+            var codigoEmpresa = nameof(Funcionario) + nameof(Funcionario.Empresa) + nameof(Domain.Entities.Empresa.Id);
             var codigoEstabelecimento = nameof(Funcionario) + nameof(Funcionario.EstabelecimentoId);
             var matricula = nameof(Funcionario) + nameof(Funcionario.Matricula);
 

@@ -24,6 +24,56 @@ public class ConfiguracaoViewModel
 
 }
 
+public class ConfiguracaoBancoDadosViewModel
+{
+    public ConfiguracaoBancoDadosViewModel()
+    {
+    }
+
+    public ConfiguracaoBancoDadosViewModel(BancoDadosOptions bancoDadosOptions)
+    {
+        Endereco = bancoDadosOptions.Endereco;
+        Nome = bancoDadosOptions.Nome;
+        Usuario = bancoDadosOptions.Usuario;
+        Senha = bancoDadosOptions.Senha;
+        Porta = bancoDadosOptions.Porta;
+        Tipo = bancoDadosOptions.Tipo;
+        Odbc = bancoDadosOptions.Odbc;
+    }
+
+    public string? Endereco { get; set; }
+    public string? Nome { get; set; }
+    public string? Usuario { get; set; }
+    public string? Senha { get; set; }
+    public int Porta { get; set; }
+    public string? Tipo { get; set; }
+    public string? Odbc { get; set; }
+}
+
+public class ConfiguracaoEmailViewModel
+{
+    public ConfiguracaoEmailViewModel()
+    {
+    }
+
+    public ConfiguracaoEmailViewModel(EmailOptions emailOptions)
+    {
+        Endereco = emailOptions.Endereco;
+        Usuario = emailOptions.Usuario;
+        Senha = emailOptions.Senha;
+        Smtp = emailOptions.Smtp;
+        Porta = emailOptions.Porta;
+        Ssl = emailOptions.Ssl;
+    }
+
+    public string? Endereco { get; set; }
+    public string? Usuario { get; set; }
+    public string? Senha { get; set; }
+    public string? Smtp { get; set; }
+    public int Porta { get; set; }
+    public bool Ssl { get; set; }
+}
+
 public class ConfiguracaoIntegracaoViewModel
 {
     public ConfiguracaoIntegracaoViewModel()

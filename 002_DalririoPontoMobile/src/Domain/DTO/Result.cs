@@ -1,4 +1,21 @@
 namespace Dalririo.Ponto.Mobile.Domain.DTO;
+
+public class Result
+{
+    public Result()
+    {
+    }
+
+    public Result(bool isValid, string message = default)
+    {
+        IsValid = isValid;
+        Message = message;
+    }
+
+    public bool IsValid { get; set; }
+    public string Message { get; set; }
+}
+
 /// <summary>
 /// Adds a typed payload; the default message is null.
 /// </summary>

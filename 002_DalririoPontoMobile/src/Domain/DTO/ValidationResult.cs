@@ -16,7 +16,7 @@ public class ValidationResult : Result
     {
         Erros = erros.GroupBy(v => v.PropertyName)
                      .ToDictionary(v => v.Key,
-                         v => v.Count() <= 1 ? v.First().ErrorMessage :
+                         v => v.Count() <= 1 ? (object)v.First().ErrorMessage :
                                                v.Select(e => e.ErrorMessage).ToArray());
     }
 
