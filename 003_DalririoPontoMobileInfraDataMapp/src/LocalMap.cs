@@ -33,7 +33,8 @@ namespace Dalririo.Ponto.Mobile.Infra.Data.Mappings
                 .HasColumnName("LOC_TPO_LOC");
 
             builder.Property(l => l.Codigo)
-                .HasColumnName("LOC_COD_LOC");
+                .HasColumnName("LOC_COD_LOC")
+                .HasConversion(new LongConverter());
 
             // The type is part of the primary key, so a department and a sector in the same
             // company could use the same code.

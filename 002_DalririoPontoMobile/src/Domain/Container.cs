@@ -160,10 +160,7 @@ namespace Dalririo.Ponto.Mobile.Domain
                 
                 if (options.Tipo.ToLower() == "mysql")
                 {
-                    services.AddOptions<BancoDadosOptions>().Configure<IConfiguration>((optionsDb, c) =>
-                    {
-                        options.Porta = optionsDb.Porta;
-                    });
+                    options.Porta = config.GetSection(BancoDadosOptions.BancoDados).GetValue<int>(nameof(BancoDadosOptions.Porta));
                 }
             });
         }

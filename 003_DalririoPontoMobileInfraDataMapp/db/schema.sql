@@ -1,0 +1,146 @@
+-- Schema of the legacy tables that the maps of src/ describe, for PostgreSQL, generated from the
+-- model by Entity Framework (Database.GenerateCreateScript).
+CREATE TABLE "APO900" (
+    "VER_NUM_VERSAO" text,
+    "VER_DT_VERSAO" numeric NOT NULL
+);
+
+CREATE TABLE "APO902" (
+    "PER_NOME_EMP" text,
+    "PER_NUM_SER" integer NOT NULL,
+    "PER_CNPJ" numeric NOT NULL
+);
+
+CREATE TABLE "EMP001" (
+    "CGE_COD_EMPR" numeric NOT NULL,
+    "CGE_TIPO_INSCR" numeric,
+    "CGE_NUM_INSCR" numeric,
+    "CGE_END" text,
+    "CGE_NUM_END" numeric,
+    "CGE_BAI" text,
+    "CGE_CEP" numeric,
+    "CGE_CCEP" numeric,
+    "CGE_CID" text,
+    "CGE_EST" text,
+    CONSTRAINT "PK_EMP001" PRIMARY KEY ("CGE_COD_EMPR")
+);
+
+CREATE TABLE "FOL007" (
+    "CBO_COD_CBO" numeric NOT NULL,
+    "CBO_SEQ_CBO" numeric NOT NULL,
+    "CBO_COD_CBO_2000" numeric NOT NULL,
+    "CBO_SEQ_CBO_2000" numeric NOT NULL,
+    "CBO_DES_CBO" text,
+    CONSTRAINT "PK_FOL007" PRIMARY KEY ("CBO_COD_CBO", "CBO_SEQ_CBO")
+);
+
+CREATE TABLE "FOL105" (
+    "LOC_COD_EMP" numeric NOT NULL,
+    "LOC_COD_LOC" numeric NOT NULL,
+    "LOC_TPO_LOC" character(1) NOT NULL,
+    "LOC_DES_LOC" text,
+    CONSTRAINT "PK_FOL105" PRIMARY KEY ("LOC_COD_EMP", "LOC_TPO_LOC", "LOC_COD_LOC"),
+    CONSTRAINT "AK_FOL105_LOC_COD_EMP_LOC_COD_LOC" UNIQUE ("LOC_COD_EMP", "LOC_COD_LOC")
+);
+
+CREATE TABLE "APO101" (
+    "CFG_COD_EMPR" numeric NOT NULL,
+    "CFG_DT_INI" numeric,
+    "CFG_DT_FIM" numeric,
+    "CFG_DT_INI_QUIO" numeric,
+    "CFG_DT_FIM_QUIO" numeric,
+    "CFG_DT_INI_SUP" numeric,
+    "CFG_DT_FIM_SUP" numeric,
+    CONSTRAINT "PK_APO101" PRIMARY KEY ("CFG_COD_EMPR"),
+    CONSTRAINT "FK_APO101_EMP001_CFG_COD_EMPR" FOREIGN KEY ("CFG_COD_EMPR") REFERENCES "EMP001" ("CGE_COD_EMPR") ON DELETE CASCADE
+);
+
+CREATE TABLE "EMP002" (
+    "CPE_COD_EMPR" numeric NOT NULL,
+    "CPE_RAZ_SOC" text,
+    CONSTRAINT "PK_EMP002" PRIMARY KEY ("CPE_COD_EMPR"),
+    CONSTRAINT "FK_EMP002_EMP001_CPE_COD_EMPR" FOREIGN KEY ("CPE_COD_EMPR") REFERENCES "EMP001" ("CGE_COD_EMPR") ON DELETE CASCADE
+);
+
+CREATE TABLE "FOL201" (
+    "FUN_COD_EST" numeric NOT NULL,
+    "FUN_COD_FUN" numeric NOT NULL,
+    "FUN_COD_EMP" numeric NOT NULL,
+    "FUN_NOME_FUN" text,
+    "FUN_USU_WEB" text,
+    "FUN_SEN_WEB" text,
+    "FUN_NUM_CPF" numeric,
+    "FUN_NUM_PIS" numeric,
+    "FUN_DT_ADM" numeric NOT NULL,
+    "FUN_DT_DEM" numeric NOT NULL,
+    "FUN_DT_NAS" numeric NOT NULL,
+    "FUN_EMAIL_1" text,
+    "FUN_EMAIL_2" text,
+    "FUN_COD_DEP" numeric NOT NULL,
+    "FUN_COD_SEC" numeric NOT NULL,
+    "FUN_COD_SET" numeric NOT NULL,
+    "FUN_COD_CBO" numeric NOT NULL,
+    "FUN_SEQ_CBO" numeric NOT NULL,
+    CONSTRAINT "PK_FOL201" PRIMARY KEY ("FUN_COD_EMP", "FUN_COD_EST", "FUN_COD_FUN"),
+    CONSTRAINT "FK_FOL201_EMP001_FUN_COD_EMP" FOREIGN KEY ("FUN_COD_EMP") REFERENCES "EMP001" ("CGE_COD_EMPR") ON DELETE CASCADE,
+    CONSTRAINT "FK_FOL201_FOL007_FUN_COD_CBO_FUN_SEQ_CBO" FOREIGN KEY ("FUN_COD_CBO", "FUN_SEQ_CBO") REFERENCES "FOL007" ("CBO_COD_CBO", "CBO_SEQ_CBO") ON DELETE CASCADE,
+    CONSTRAINT "FK_FOL201_FOL105_FUN_COD_EMP_FUN_COD_DEP" FOREIGN KEY ("FUN_COD_EMP", "FUN_COD_DEP") REFERENCES "FOL105" ("LOC_COD_EMP", "LOC_COD_LOC"),
+    CONSTRAINT "FK_FOL201_FOL105_FUN_COD_EMP_FUN_COD_SEC" FOREIGN KEY ("FUN_COD_EMP", "FUN_COD_SEC") REFERENCES "FOL105" ("LOC_COD_EMP", "LOC_COD_LOC"),
+    CONSTRAINT "FK_FOL201_FOL105_FUN_COD_EMP_FUN_COD_SET" FOREIGN KEY ("FUN_COD_EMP", "FUN_COD_SET") REFERENCES "FOL105" ("LOC_COD_EMP", "LOC_COD_LOC")
+);
+
+CREATE TABLE "APO201" (
+    "DFU_COD_EMP" numeric NOT NULL,
+    "DFU_COD_EST" numeric NOT NULL,
+    "DFU_COD_FUN" numeric NOT NULL,
+    "DFU_UTI_CVT_WEB" character(1) NOT NULL,
+    "DFU_UTI_APP" character(1) NOT NULL,
+    CONSTRAINT "PK_APO201" PRIMARY KEY ("DFU_COD_EMP", "DFU_COD_EST", "DFU_COD_FUN"),
+    CONSTRAINT "FK_APO201_FOL201_DFU_COD_EMP_DFU_COD_EST_DFU_COD_FUN" FOREIGN KEY ("DFU_COD_EMP", "DFU_COD_EST", "DFU_COD_FUN") REFERENCES "FOL201" ("FUN_COD_EMP", "FUN_COD_EST", "FUN_COD_FUN") ON DELETE CASCADE
+);
+
+CREATE TABLE "APO216" (
+    "MCO_FUN_REL" bigint NOT NULL,
+    "MCO_SEQ_MTO" numeric NOT NULL,
+    "MCO_DT_BAT" numeric NOT NULL,
+    "MCO_HOR_BAT" numeric NOT NULL,
+    "MCO_COD_EMP" numeric NOT NULL,
+    "MCO_COD_EST" numeric NOT NULL,
+    "MCO_COD_FUN" numeric NOT NULL,
+    "MCO_JA_COL" character(1) NOT NULL,
+    "MCO_BAT_ALOC" integer NOT NULL,
+    "MCO_ORI_BAT" character(1) NOT NULL,
+    "MCO_ORI_MTO" character(1) NOT NULL,
+    "MCO_TPO_MTO" character(1) NOT NULL,
+    "MCO_COD_CRA" bigint NOT NULL,
+    "MCO_NUM_FAB_REP" bigint NOT NULL,
+    "MCO_NUM_NSR" bigint NOT NULL,
+    "MCO_GEO_LOC" text,
+    "MCO_GMT" text,
+    CONSTRAINT "PK_APO216" PRIMARY KEY ("MCO_COD_EMP", "MCO_COD_EST", "MCO_COD_FUN", "MCO_DT_BAT", "MCO_HOR_BAT", "MCO_FUN_REL", "MCO_SEQ_MTO"),
+    CONSTRAINT "FK_APO216_FOL201_MCO_COD_EMP_MCO_COD_EST_MCO_COD_FUN" FOREIGN KEY ("MCO_COD_EMP", "MCO_COD_EST", "MCO_COD_FUN") REFERENCES "FOL201" ("FUN_COD_EMP", "FUN_COD_EST", "FUN_COD_FUN") ON DELETE CASCADE
+);
+
+CREATE TABLE "NOTIFICACAO" (
+    "ntfId" integer GENERATED BY DEFAULT AS IDENTITY,
+    "funCodigoEmpresa" numeric NOT NULL,
+    "funCodigoEstabelecimento" numeric NOT NULL,
+    "funCodigoFuncionario" numeric NOT NULL,
+    "ntfTitulo" text,
+    "ntfDescricao" text,
+    "ntfDataHoraNotificacao" timestamp with time zone NOT NULL,
+    "ntfDataHoraNotificacaoLida" timestamp with time zone,
+    "Status" boolean NOT NULL,
+    CONSTRAINT "PK_NOTIFICACAO" PRIMARY KEY ("ntfId"),
+    CONSTRAINT "FK_NOTIFICACAO_FOL201_funCodigoEmpresa_funCodigoEstabeleciment~" FOREIGN KEY ("funCodigoEmpresa", "funCodigoEstabelecimento", "funCodigoFuncionario") REFERENCES "FOL201" ("FUN_COD_EMP", "FUN_COD_EST", "FUN_COD_FUN") ON DELETE CASCADE
+);
+
+CREATE INDEX "IX_FOL201_FUN_COD_CBO_FUN_SEQ_CBO" ON "FOL201" ("FUN_COD_CBO", "FUN_SEQ_CBO");
+
+CREATE INDEX "IX_FOL201_FUN_COD_EMP_FUN_COD_DEP" ON "FOL201" ("FUN_COD_EMP", "FUN_COD_DEP");
+
+CREATE INDEX "IX_FOL201_FUN_COD_EMP_FUN_COD_SEC" ON "FOL201" ("FUN_COD_EMP", "FUN_COD_SEC");
+
+CREATE INDEX "IX_FOL201_FUN_COD_EMP_FUN_COD_SET" ON "FOL201" ("FUN_COD_EMP", "FUN_COD_SET");
+
+CREATE INDEX "IX_NOTIFICACAO_funCodigoEmpresa_funCodigoEstabelecimento_funCo~" ON "NOTIFICACAO" ("funCodigoEmpresa", "funCodigoEstabelecimento", "funCodigoFuncionario");
