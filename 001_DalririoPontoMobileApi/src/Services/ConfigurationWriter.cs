@@ -17,7 +17,7 @@ namespace Dalririo.Ponto.Mobile.Api.Services
     {
         public const string DefaultFileName = "appsettings.dalririo";
 
-        private const string EncryptionKey = "<ENCRYPTION_KEY>";
+        internal const string EncryptionKey = "<ENCRYPTION_KEY>";
 
         private readonly JsonConfigurationProvider _configurationProvider;
 

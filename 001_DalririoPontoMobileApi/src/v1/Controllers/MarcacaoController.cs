@@ -20,6 +20,15 @@ namespace Dalririo.Ponto.Mobile.Api.v1.Controllers
             _sender = sender;
         }
 
+        /// <summary>Busca as marcações/batidas do dia</summary>
+        [HttpGet]
+        [ProducesResponseType(typeof(IEnumerable<MarcacaoViewModel>), StatusCodes.Status200OK)]
+        public async Task<IActionResult> BuscarMarcacoesDiaAsync()
+        {
+            var marcacoes = await _sender.Send(new BuscarMarcacoesDiaCommand());
+            return Ok(marcacoes);
+        }
+
         /// <summary>Adiciona uma marcação/batida</summary>
         [HttpPost]
         [ProducesResponseType(StatusCodes.Status200OK)]
