@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Dalririo.Ponto.Mobile.Api.Services;
 using Dalririo.Ponto.Mobile.Domain;
 using Dalririo.Ponto.Mobile.Domain.DTO;
@@ -16,16 +15,12 @@ builder.Configuration.AddIniFile("dalririo.ini");
 File.AppendAllText(Path.Combine(builder.Environment.ContentRootPath, ConfigurationWriter.DefaultFileName), string.Empty);
 ((IConfigurationBuilder)builder.Configuration).Add(new ConfigurationWriterSource { Path = ConfigurationWriter.DefaultFileName, ReloadOnChange = true });
 
-// The same key that UsuarioManager.LoginAsync signs with.
-var processo = Regex.Match(builder.Environment.ContentRootPath, @"[0-9]+");
-var chave = processo.Success ? Settings.CreateKey(processo.Value, 32) : Settings.JwtKey;
-
 builder.Services.AddControllers();
 builder.Services.AddApiVersioning();
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
     .AddJwtBearer(options => options.TokenValidationParameters = new TokenValidationParameters
     {
-        IssuerSigningKey = new SymmetricSecurityKey(chave),
+        IssuerSigningKey = new SymmetricSecurityKey(UsuarioManager.ChaveAssinatura(builder.Environment.ContentRootPath)),
         ValidateIssuer = false,
         ValidateAudience = false
     });

@@ -73,8 +73,6 @@ namespace Dalririo.Ponto.Mobile.Api.Services
                 await _context.SaveChangesAsync(cancellationToken);
             }
 
-            var processo = Regex.Match(Environment.ContentRootPath, @"[0-9]+");
-
             var tokenHandler = new JwtSecurityTokenHandler();
             var tokenDescriptor = new SecurityTokenDescriptor
             {
@@ -82,11 +80,20 @@ namespace Dalririo.Ponto.Mobile.Api.Services
 
                 Expires = DateTime.UtcNow.AddDays(30),
 
-                SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(processo.Success ? Settings.CreateKey(processo.Value, 32) : Settings.JwtKey), SecurityAlgorithms.HmacSha256Signature)
+                SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(ChaveAssinatura(Environment.ContentRootPath)), SecurityAlgorithms.HmacSha256Signature)
             };
 
             var token = tokenHandler.CreateToken(tokenDescriptor);
             return tokenHandler.WriteToken(token);
+        }
+
+        /// <summary>
+        /// The key that signs the tokens, and that Program validates them with.
+        /// </summary>
+        internal static byte[] ChaveAssinatura(string contentRootPath)
+        {
+            var processo = Regex.Match(contentRootPath, @"[0-9]+");
+            return processo.Success ? Settings.CreateKey(processo.Value, 32) : Settings.JwtKey;
         }
 
         public async Task<string> SolicitarRecuperacaoSenhaAsync(string usuarioId, CancellationToken cancellationToken = default)
