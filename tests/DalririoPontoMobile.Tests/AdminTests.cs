@@ -67,14 +67,20 @@ public class AdminTests
     [Fact]
     public async Task RecuperarSenha_CriaASenhaNovaComOCodigo()
     {
+        await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar", new { email = "maria@example.com" });
+        var doFuncionario = await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar/" + _api.Correio.Codigo("nova-senha"), new { novaSenha = "tomada" });
         await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar", new { email = "admin@localhost" });
+        var codigo = _api.Correio.Codigo("nova-senha");
 
-        var resposta = await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar/" + _api.Correio.Codigo("nova-senha"), new { novaSenha = "recuperada" });
+        var resposta = await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar/" + codigo, new { novaSenha = "recuperada" });
+        var usado = await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar/" + codigo, new { novaSenha = "outra" });
         var desconhecido = await _api.Enviar(HttpMethod.Post, "Admin/Senha/Recuperar/" + Guid.NewGuid(), new { novaSenha = "outra" });
 
+        Assert.Equal(HttpStatusCode.NotFound, doFuncionario.StatusCode);
         Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
         await _api.EsperarConfiguracao("Admin:Senha", "recuperada");
         await AlterarSenha(await _api.LoginAdmin("recuperada"), SenhaAdmin);
+        Assert.Equal(HttpStatusCode.Unauthorized, usado.StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, desconhecido.StatusCode);
     }
 

@@ -91,11 +91,14 @@ public class ContaTests
     {
         await _api.Enviar(HttpMethod.Post, "Conta/Usuario/Novo", new { email = "lucas@example.com" });
 
-        var resposta = await _api.Enviar(HttpMethod.Put, "Conta/Usuario/Novo/Senha/" + _api.Correio.Codigo("novo-usuario"), new { novaSenha = "primeira" });
+        var codigo = _api.Correio.Codigo("novo-usuario");
+        var resposta = await _api.Enviar(HttpMethod.Put, "Conta/Usuario/Novo/Senha/" + codigo, new { novaSenha = "primeira" });
+        var usado = await _api.Enviar(HttpMethod.Put, "Conta/Usuario/Novo/Senha/" + codigo, new { novaSenha = "outra" });
         var desconhecido = await _api.Enviar(HttpMethod.Put, "Conta/Usuario/Novo/Senha/" + Guid.NewGuid(), new { novaSenha = "primeira" });
 
         Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
         Assert.NotEmpty(await _api.Login("44455566607", "primeira"));
+        Assert.Equal(HttpStatusCode.Unauthorized, usado.StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, desconhecido.StatusCode);
     }
 
@@ -132,11 +135,14 @@ public class ContaTests
     {
         await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar", new { email = "rita@example.com" });
 
-        var resposta = await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar/" + _api.Correio.Codigo("nova-senha"), new { novaSenha = "recuperada" });
+        var codigo = _api.Correio.Codigo("nova-senha");
+        var resposta = await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar/" + codigo, new { novaSenha = "recuperada" });
+        var usado = await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar/" + codigo, new { novaSenha = "outra" });
         var desconhecido = await _api.Enviar(HttpMethod.Post, "Conta/Senha/Recuperar/" + Guid.NewGuid(), new { novaSenha = "recuperada" });
 
         Assert.Equal("Senha nova criada com sucesso!", (await Ler(resposta)).GetProperty("message").GetString());
         Assert.NotEmpty(await _api.Login("33344455506", "recuperada"));
+        Assert.Equal(HttpStatusCode.Unauthorized, usado.StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, desconhecido.StatusCode);
     }
 

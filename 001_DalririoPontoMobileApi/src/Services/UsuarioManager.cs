@@ -133,6 +133,14 @@ namespace Dalririo.Ponto.Mobile.Api.Services
             return usuario.Id;
         }
 
+        public async Task RemoverRecuperacaoSenhaAsync(string usuarioId, CancellationToken cancellationToken = default)
+        {
+            var usuario = await _context.Usuarios.FindAsync(new object[] { usuarioId }, cancellationToken);
+
+            usuario.RecuperacaoSenha = null;
+            await _context.SaveChangesAsync(cancellationToken);
+        }
+
         public IEnumerable<Claim> BuscarClaims()
         {
             if (!Autenticado)

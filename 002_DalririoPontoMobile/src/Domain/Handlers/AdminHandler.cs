@@ -87,7 +87,7 @@ public class AdminHandler :
     public async Task<Unit> Handle(RecuperarSenhaAdminCommand request, CancellationToken cancellationToken)
     {
         var recuperarSenha = await _usuarioService.BuscarRecuperacaoSenhaAsync(request.Code, cancellationToken);
-        if (recuperarSenha is null)
+        if (recuperarSenha != _adminOptions.Usuario)
         {
             throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
         }
@@ -98,13 +98,14 @@ public class AdminHandler :
             Usuario = _adminOptions.Usuario,
             Senha = request.NovaSenha
         }, cancellationToken);
+        await _usuarioService.RemoverRecuperacaoSenhaAsync(recuperarSenha, cancellationToken);
         return Unit.Value;
     }
 
     public async Task<Result<string>> Handle(ValidarTokenRecuperarSenhaAdminCommand request, CancellationToken cancellationToken)
     {
         var recuperarSenha = await _usuarioService.BuscarRecuperacaoSenhaAsync(request.Code, cancellationToken);
-        if (recuperarSenha is null)
+        if (recuperarSenha != _adminOptions.Usuario)
         {
             throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
         }

@@ -115,6 +115,7 @@ namespace Dalririo.Ponto.Mobile.Domain.Handlers
                 funcionario.AlterarSenha(request.NovaSenha);
                 _funcionarioRepository.Atualizar(funcionario);
                 await _unitOfWork.CommitAsync(cancellationToken);
+                await _usuarioService.RemoverRecuperacaoSenhaAsync(cpf, cancellationToken);
             }
             return Unit.Value;
         }
@@ -176,6 +177,7 @@ namespace Dalririo.Ponto.Mobile.Domain.Handlers
             funcionario.AlterarSenha(request.NovaSenha);
             _funcionarioRepository.Atualizar(funcionario);
             await _unitOfWork.CommitAsync(cancellationToken);
+            await _usuarioService.RemoverRecuperacaoSenhaAsync(cpf, cancellationToken);
             return Unit.Value;
         }
 

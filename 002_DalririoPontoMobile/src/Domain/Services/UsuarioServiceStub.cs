@@ -36,6 +36,11 @@ namespace Dalririo.Ponto.Mobile.Domain.Services
             throw new NotImplementedException();
         }
 
+        public Task RemoverRecuperacaoSenhaAsync(string usuario, CancellationToken cancellationToken = default)
+        {
+            throw new NotImplementedException();
+        }
+
         public IEnumerable<Claim> BuscarClaims()
         {
             throw new NotImplementedException();

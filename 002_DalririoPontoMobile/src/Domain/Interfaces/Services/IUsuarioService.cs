@@ -20,6 +20,8 @@ public interface IUsuarioService
 
     Task<string> BuscarRecuperacaoSenhaAsync(string token, CancellationToken cancellationToken = default);
 
+    Task RemoverRecuperacaoSenhaAsync(string usuario, CancellationToken cancellationToken = default);
+
     IEnumerable<Claim> BuscarClaims();
 
     internal long EmpresaId
