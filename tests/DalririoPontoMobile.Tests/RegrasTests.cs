@@ -1,6 +1,13 @@
+using Dalririo.Ponto.Mobile.Domain;
 using Dalririo.Ponto.Mobile.Domain.DTO;
 using Dalririo.Ponto.Mobile.Infra.Data.ValueConverters;
+using Dalririo.Ponto.Mobile.Options;
+using DalririoFramework.CrossCutting.Criptografia;
 using FluentValidation;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting.Internal;
+using Microsoft.Extensions.Options;
 using ValidationFailure = FluentValidation.Results.ValidationFailure;
 using Xunit;
 
@@ -38,5 +45,28 @@ public class RegrasTests
         Assert.False(resultado.IsValid);
         Assert.Equal(new[] { "vazia", "curta" }, resultado.Erros["Senha"]);
         Assert.Equal("inválido", resultado.Erros["Hash"]);
+    }
+
+    [Fact]
+    public void BancoDados_LoginSeparaNoPrimeiroPonto_SemPontoNaoTemSenha_MysqlLevaAPorta()
+    {
+        BancoDadosOptions Opcoes(string login)
+        {
+            var configuracao = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["Base Dados:BancoDados"] = "MySQL",
+                ["Base Dados:Login"] = login.Criptografar(Settings.KeyIni),
+                ["BancoDados:Porta"] = "3306"
+            }).Build();
+            var services = new ServiceCollection().AddSingleton<IConfiguration>(configuracao);
+            services.AddDalririoPontoMobile(configuracao, new HostingEnvironment { EnvironmentName = "Production" });
+            return services.BuildServiceProvider().GetRequiredService<IOptions<BancoDadosOptions>>().Value;
+        }
+
+        var comPontos = Opcoes("ponto.se.nha");
+        var semPonto = Opcoes("ponto");
+
+        Assert.Equal(("ponto", "se.nha", 3306), (comPontos.Usuario, comPontos.Senha, comPontos.Porta));
+        Assert.Equal(("ponto", ""), (semPonto.Usuario, semPonto.Senha));
     }
 }

@@ -145,9 +145,9 @@ namespace Dalririo.Ponto.Mobile.Domain
                 // The login value is decrypted with Settings.KeyIni and holds user and password
                 // joined by a dot.
                 var acessoBanco = config.GetValue<string>("Base Dados:Login").Descriptografar(Settings.KeyIni);
-                // An empty login yields two empty strings, so indexes 0 and 1 below always exist;
-                // "user.pass" splits into user and pass.
-                var usuarioSenha = !string.IsNullOrWhiteSpace(acessoBanco) ? acessoBanco.Split('.'): new string[2]{string.Empty, string.Empty};
+                // An empty login yields two empty strings; "user.pass" splits at its first dot into
+                // user and pass, so a password may hold dots, and a login without a dot has no password.
+                var usuarioSenha = !string.IsNullOrWhiteSpace(acessoBanco) ? acessoBanco.Split('.', 2): new string[2]{string.Empty, string.Empty};
                 
                 // GetValue returns null for a missing key, and ToLower on null throws when the
                 // options are built.
@@ -155,7 +155,7 @@ namespace Dalririo.Ponto.Mobile.Domain
                 options.Endereco = config.GetValue<string>("Base Dados:NumeroIPHost").Descriptografar(Settings.KeyIni);
                 options.Nome = config.GetValue<string>("Base Dados:DataBaseName").Descriptografar(Settings.KeyIni);
                 options.Usuario = usuarioSenha[0];
-                options.Senha = usuarioSenha[1];
+                options.Senha = usuarioSenha.Length > 1 ? usuarioSenha[1] : string.Empty;
                 options.Odbc = config.GetValue<string>("Base Dados:DataSourceName").Descriptografar(Settings.KeyIni);
                 
                 if (options.Tipo.ToLower() == "mysql")
