@@ -69,4 +69,11 @@ public class RegrasTests
         Assert.Equal(("ponto", "se.nha", 3306), (comPontos.Usuario, comPontos.Senha, comPontos.Porta));
         Assert.Equal(("ponto", ""), (semPonto.Usuario, semPonto.Senha));
     }
+
+    [Fact]
+    public void Anexos_CaminhoSemDriveGanhaDrive_CompartilhamentoDeRedeFica()
+    {
+        Assert.Equal(@"C:\anexos", new AnexoOptions { Caminho = @"\anexos" }.Caminho);
+        Assert.Equal(@"\\servidor\anexos", new AnexoOptions { Caminho = @"\\servidor\anexos" }.Caminho);
+    }
 }

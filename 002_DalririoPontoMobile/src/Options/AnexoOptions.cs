@@ -26,10 +26,11 @@ namespace Dalririo.Ponto.Mobile.Options
                     throw new InvalidOperationException(Strings.AplicacaoNaoConfigurada, new ArgumentNullException(nameof(Caminho)));
                 }
 
-                // Paths that do not start with a backslash are returned unchanged.
-                if(!_caminho.StartsWith("\\")) return _caminho;
+                // Paths that do not start with a backslash, and network shares ("\\servidor\anexos"),
+                // are returned unchanged.
+                if(!_caminho.StartsWith("\\") || _caminho.StartsWith("\\\\")) return _caminho;
                 
-                // A rooted path without a drive gets "C:" in front, so "\anexos" becomes
+                // Any other rooted path without a drive gets "C:" in front, so "\anexos" becomes
                 // "C:\anexos".
                 return "C:" + _caminho;
             }
