@@ -112,6 +112,8 @@ namespace Dalririo.Ponto.Mobile.Domain.Handlers
             if (long.TryParse(cpf, out long cpfNumero))
             {
                 var funcionario = await _funcionarioRepository.BuscarPorCpfAsync(cpfNumero, cancellationToken);
+                if (funcionario == null)
+                    throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
                 funcionario.AlterarSenha(request.NovaSenha);
                 _funcionarioRepository.Atualizar(funcionario);
                 await _unitOfWork.CommitAsync(cancellationToken);
@@ -174,6 +176,8 @@ namespace Dalririo.Ponto.Mobile.Domain.Handlers
             if (cpf == null)
                 throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
             var funcionario = await _funcionarioRepository.BuscarPorCpfAsync(long.Parse(cpf), cancellationToken);
+            if (funcionario == null)
+                throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
             funcionario.AlterarSenha(request.NovaSenha);
             _funcionarioRepository.Atualizar(funcionario);
             await _unitOfWork.CommitAsync(cancellationToken);

@@ -37,10 +37,10 @@ namespace Dalririo.Ponto.Mobile.Domain.Services
         private readonly IntegracaoOptions _integracaoOptions;
         private readonly BancoDadosOptions _bancoDadosOptions;
         /// <summary>
-        /// Per-instance lock; the service is transient, so it serializes calls only within a single
-        /// instance.
+        /// Shared by every instance: the service is transient, and SetDllDirectory changes the whole
+        /// process.
         /// </summary>
-        private readonly object _lockObj = new();
+        private static readonly object _lockObj = new();
         
         public IntegracaoService(ILogger<IntegracaoService> logger, IOptionsSnapshot<IntegracaoOptions> integracaoOptions, IOptionsSnapshot<BancoDadosOptions> bancoDadosOptions)
         {
