@@ -1,5 +1,5 @@
--- Schema of the legacy tables that the maps of src/ describe, for PostgreSQL, generated from the
--- model by Entity Framework (Database.GenerateCreateScript).
+-- Schema of the legacy tables that the maps of this project describe, for PostgreSQL, generated
+-- from the model by Entity Framework (Database.GenerateCreateScript).
 CREATE TABLE "APO900" (
     "VER_NUM_VERSAO" text,
     "VER_DT_VERSAO" numeric NOT NULL
