@@ -52,7 +52,7 @@ public class AdminHandler :
 
         var token = await _usuarioService.LoginAsync(request.Usuario, new[]
         {
-            new Claim(ClaimTypes.Role, "Admin")
+            new Claim(ClaimTypes.Role, Enumerators.DalririoRoles.Admin)
         }, cancellationToken);
 
         return new Result<string>(true, token);
@@ -60,7 +60,7 @@ public class AdminHandler :
 
     public async Task<Unit> Handle(AlterarSenhaAdminCommand request, CancellationToken cancellationToken)
     {
-        await _configurationWriter.WriteAsync("Admin", new AdminOptions
+        await _configurationWriter.WriteAsync(AdminOptions.Admin, new AdminOptions
         {
             Email = _adminOptions.Email,
             Usuario = _adminOptions.Usuario,
@@ -92,7 +92,7 @@ public class AdminHandler :
             throw new NotFoundException(Strings.CodigoInvalidoSoliciteRecuperacaoDeSenhaNovamente);
         }
 
-        await _configurationWriter.WriteAsync("Admin", new AdminOptions
+        await _configurationWriter.WriteAsync(AdminOptions.Admin, new AdminOptions
         {
             Email = _adminOptions.Email,
             Usuario = _adminOptions.Usuario,

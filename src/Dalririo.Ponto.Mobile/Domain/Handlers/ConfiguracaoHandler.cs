@@ -72,7 +72,7 @@ public class ConfiguracaoHandler :
     {
         var values = new Dictionary<string, object>
         {
-            { "BancoDados", new BancoDadosOptions
+            { BancoDadosOptions.BancoDados, new BancoDadosOptions
                 {
                     Endereco = request.BancoDados.Endereco,
                     Nome = request.BancoDados.Nome,
@@ -83,7 +83,7 @@ public class ConfiguracaoHandler :
                     Odbc = request.BancoDados.Odbc
                 }
             },
-            { "Integracao", new IntegracaoOptions
+            { IntegracaoOptions.Integracao, new IntegracaoOptions
                 {
                     LocalGravacaoLog = request.Integracao.LocalGravacaoLog,
                     GravarLog = request.Integracao.GravarLog,
@@ -91,7 +91,7 @@ public class ConfiguracaoHandler :
                     DalririoCloud = request.Integracao.DalririoCloud
                 }
             },
-            { "EmailConfiguracao",  new EmailOptions
+            { EmailOptions.Email,  new EmailOptions
                 {
                     Endereco = request.Email.Endereco,
                     Usuario = request.Email.Usuario,
@@ -101,14 +101,14 @@ public class ConfiguracaoHandler :
                     Ssl = request.Email.Ssl
                 }
             },
-            { "Admin",  new AdminOptions
+            { AdminOptions.Admin,  new AdminOptions
                 {
                     Email = request.EmailAdmin,
                     Usuario = _adminOptions.Usuario,
                     Senha = _adminOptions.Senha
                 }
             },
-            { "BaseUrl", new BaseUrlOptions
+            { BaseUrlOptions.BaseUrl, new BaseUrlOptions
                 {
                     UrlApi = request.BaseUrl.UrlApi,
                     UrlAplicacao = request.BaseUrl.UrlAplicacao

@@ -29,7 +29,7 @@ public interface IUsuarioService
         get
         {
             var valor = BuscarClaims()
-                .FirstOrDefault(c => c.Type == "EmpresaId")?.Value;
+                .FirstOrDefault(c => c.Type == Enumerators.DalririoClaimTypes.EmpresaId)?.Value;
             if (valor is null)
                 throw new UnauthorizedException("Usuário inválido");
             return long.Parse(valor);
@@ -41,7 +41,7 @@ public interface IUsuarioService
         get
         {
             var valor = BuscarClaims()
-                .FirstOrDefault(c => c.Type == "EstabelecimentoId")?.Value;
+                .FirstOrDefault(c => c.Type == Enumerators.DalririoClaimTypes.EstabelecimentoId)?.Value;
             if (valor is null)
                 throw new UnauthorizedException("Usuário inválido");
             return long.Parse(valor);
@@ -53,7 +53,7 @@ public interface IUsuarioService
         get
         {
             var valor = BuscarClaims()
-                .FirstOrDefault(c => c.Type == "Matricula")?.Value;
+                .FirstOrDefault(c => c.Type == Enumerators.DalririoClaimTypes.Matricula)?.Value;
             if (valor is null)
                 throw new UnauthorizedException("Usuário inválido");
             return long.Parse(valor);
