@@ -104,7 +104,7 @@ namespace Dalririo.Ponto.Mobile.Api.v1.Controllers
         [Produces("application/json")]
         [ProducesResponseType(typeof(Result), StatusCodes.Status200OK)]
         [Route("Senha/Recuperar/{code}")]
-        public async Task<IActionResult> SolicitarRecuperacaoSenhaAsync([FromRoute] string code, RecuperarSenhaUsuarioCommand command)
+        public async Task<IActionResult> RecuperarSenhaAsync([FromRoute] string code, RecuperarSenhaUsuarioCommand command)
         {
             command.SetCode(code);
             await _sender.Send(command);

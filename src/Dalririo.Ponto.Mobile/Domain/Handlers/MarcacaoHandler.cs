@@ -50,8 +50,7 @@ namespace Dalririo.Ponto.Mobile.Domain.Handlers
             long estabelecimentoId = _usuarioService.EstabelecimentoId;
             long funcionarioId = _usuarioService.FuncionarioId;
             await Permissao(empresaId, estabelecimentoId, funcionarioId, cancellationToken);
-            var marcacoes = await _marcacaoRepository.BuscarMarcacoesDia(empresaId, estabelecimentoId, funcionarioId, DateTime.Today, cancellationToken);
-            return marcacoes;
+            return await _marcacaoRepository.BuscarMarcacoesDia(empresaId, estabelecimentoId, funcionarioId, DateTime.Today, cancellationToken);
         }
 
         public async Task<Unit> Handle(RegistrarMarcacaoCommand request, CancellationToken cancellationToken)
